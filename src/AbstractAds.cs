@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class AbstractAds<T> : AbstractAds where T : MonoBehaviour
+public abstract class AbstractAds<T> : AbstractAds where T : MonoBehaviour
 {
     /// 单例对象
     private static T instance;
