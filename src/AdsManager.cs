@@ -25,6 +25,7 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
     public Action<string, double> callBackReward;
     public void Init()
     {
+        adsConcrete.Initialize();
 	}
 
 

@@ -1,0 +1,4 @@
+public static class UserData
+{
+    public static bool adRemoved;
+}
