@@ -1,5 +1,3 @@
-using System;
-
 public class StoreKitProduct
 {
     public string currencySymbol;
