@@ -275,7 +275,7 @@ public class StoreKitManager : MonoBehaviour
         firstItemSale.SetData (products [0]);
         firstItemSale.onButtonClick = OnChooseItem;
         for (int i=1; i<products.Count; i++) {
-            ButtonSale item = ((ButtonSale)Instantiate (firstItemSale)).GetComponent<ButtonSale> ();
+            ButtonSale item = Instantiate (firstItemSale).GetComponent<ButtonSale> ();
             item.transform.parent = firstItemSale.transform.parent;
             item.transform.localScale = Vector3.one;
             item.transform.localPosition = new Vector3 (i * 266, 0, 0);
